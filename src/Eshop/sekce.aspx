@@ -1,0 +1,1 @@
+Sekce.aspx
