@@ -215,21 +215,21 @@ BEGIN
 END
 $$;
 
--- The number of pieces in the session's open order (0 when empty).
+-- The number of pieces in the session's open order (NULL when empty, as SUM gives; the header shows 0 then).
 CREATE FUNCTION dbo.proc_get_order_kosik_count(iduser integer, session varchar, OUT pocet integer)
 LANGUAGE sql STABLE AS $$
-    SELECT coalesce(sum(i.pocet), 0)::integer
+    SELECT sum(i.pocet)::integer
     FROM dbo.orders o
     JOIN dbo.order_items i ON i.idorder = o.id
     WHERE o.state = 1 AND o.session = proc_get_order_kosik_count.session
 $$;
 
 -- The total price (pieces x the article's price in that language) of the session's open
--- order (0 when empty).
+-- order (NULL when empty, as SUM gives; the header shows 0 then).
 CREATE FUNCTION dbo.proc_get_order_kosik_sum(iduser integer, language integer, session varchar,
                                              OUT cena numeric)
 LANGUAGE sql STABLE AS $$
-    SELECT coalesce(sum(i.pocet * a.cena), 0)::numeric(12,2)
+    SELECT sum(i.pocet * a.cena)::numeric(12,2)
     FROM dbo.orders o
     JOIN dbo.order_items i ON i.idorder = o.id
     JOIN dbo.article a ON a.id = i.idarticle AND a.language = proc_get_order_kosik_sum.language

@@ -267,7 +267,7 @@ namespace Eshop.components {
 		/// page renders again in that language.
 		/// </summary>
 		protected void DropDownList1_SelectedIndexChanged(object sender, System.EventArgs e) {
-		  ((Eshop.App_Code.Uzivatel)Page.Session["Uzivatel"]).language = Convert.ToInt32(DropDownList1.SelectedValue);
+		  ((Eshop.App_Code.Uzivatel)Page.Session["Uzivatel"]).language = Convert.ToInt32(Request.Form[DropDownList1.UniqueID]);
 		  Server.Transfer(Page.Request.FilePath + Page.Request.Url.Query);
 		}
 
