@@ -147,7 +147,7 @@ namespace Eshop
                         bool usesection = System.Convert.ToBoolean(((Eshop.App_Code.Uzivatel)Page.Session["Uzivatel"]).idSection+1);
                         if (usesection)
                         {
-                            this.sqlcmd = this.sqlcmd + " and (idsekce = " + idSekce.ToString() + ")";		        
+                            this.sqlcmd = this.sqlcmd + " and (idsekce = " + ((Eshop.App_Code.Uzivatel)Page.Session["Uzivatel"]).idSection.ToString() + ")";		        
                         }
                         // An empty search string adds no text condition, so the whole current list
                         // is shown.

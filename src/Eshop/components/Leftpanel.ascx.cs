@@ -72,7 +72,7 @@ namespace Eshop.components
                     break;
                 case "WebFormKosik":
                     break;
-                case "WebFormSekce":
+                case "Migrated_WebFormSekce":
                     this.CheckBox1.Visible = true;
                     break;
                 default:
