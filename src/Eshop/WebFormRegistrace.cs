@@ -135,8 +135,8 @@ namespace Eshop
                             this.TextBox14.Text = myReader.GetString(14);
                             this.TextBox15.Text = myReader.GetString(15);
                             this.TextBox18.Text = myReader.GetString(16);
-                            this.TextBox16.Text = myReader.GetString(17);
-                            this.TextBox19.Text = myReader.GetString(18);
+                            this.TextBox16.Text = myReader.GetString(18);
+                            this.TextBox19.Text = myReader.GetString(17);
                             this.TextBox17.Text = myReader.GetString(20);
                             this.TextBox20.Text = myReader.GetString(21);
                         }
