@@ -412,8 +412,8 @@ namespace Eshop
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@userfirstname", TextBox2.Text);
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@userlastname", TextBox7.Text);
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@firma", TextBox3.Text);
-                        sqlDataAdapter1.UpdateCommand.Parameters.Add("@ulice", TextBox8.Text);
-                        sqlDataAdapter1.UpdateCommand.Parameters.Add("@cp", TextBox4.Text);
+                        sqlDataAdapter1.UpdateCommand.Parameters.Add("@ulice", TextBox4.Text);
+                        sqlDataAdapter1.UpdateCommand.Parameters.Add("@cp", TextBox8.Text);
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@mesto", TextBox9.Text);
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@psc", TextBox5.Text);
                         // The delivery and billing country are sent as list positions
@@ -429,6 +429,7 @@ namespace Eshop
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@fastat", DropDownList2.SelectedIndex);
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@faico", TextBox14.Text);
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@fadic", TextBox17.Text);                        
+                        sqlDataAdapter1.UpdateCommand.ExecuteNonQuery();
 
                         // The select command gets the open connection again because the text
                         // lookups below run through it.
