@@ -41,11 +41,11 @@ namespace Eshop.Tests
             Assert.Contains("ContentPlaceHolder1_Panel1", shop.Html);
             shop.Post("Button1", new Dictionary<string, string> { ["TextBox1"] = "vip", ["TextBox2"] = "vip" });
             Assert.DoesNotContain("ContentPlaceHolder1_Panel1", shop.Html);
-            var sent = DateTime.UtcNow;
+            var before = Shop.Mailbox();
             shop.Post("Button2", new Dictionary<string, string> { ["ContentPlaceHolder1$doruceni"] = "RadioButton2", ["ContentPlaceHolder1$platba"] = "RadioButton5" });
             Assert.Equal(Text(64), shop.Text("ContentPlaceHolder1_Label2"));
             Assert.Equal("2|2|0|3|Jana|Nováková|Masarykova|12|Brno|60200|jana.novakova@example.cz", LastOrder("iduser, state, typdoruceni, zpusobplatby, userfirstname, userlastname, ulice, cp, mesto, psc, email"));
-            Assert.Contains(Shop.Mails(sent), m => m.Contains("Subject: =?utf-8?Q?Objednavka=20c.:") && m.Contains("ID:=202=20,=20jmeno=20:=20Jana=20Nov=C3=A1kov=C3=A1"));
+            Assert.Contains(Shop.NewMails(before), m => m.Contains("Subject: =?utf-8?Q?Objednavka=20c.:") && m.Contains("ID:=202=20,=20jmeno=20:=20Jana=20Nov=C3=A1kov=C3=A1"));
         }
 
         [Fact]
@@ -53,13 +53,13 @@ namespace Eshop.Tests
         {
             var shop = WithBasket(2, 2);
             shop.Get("WebFormObjednatbezRegistrace.aspx");
-            var sent = DateTime.UtcNow;
+            var before = Shop.Mailbox();
             shop.Post("Button1", Delivery);
             Assert.Equal(Text(64), shop.Text("ContentPlaceHolder1_Label2"));
             Assert.Equal("0", shop.Text("Header1_Label4"));
             Assert.Equal("2|0|3|Ing.|Petr|Host|Host s.r.o.|Nádražní|7|Praha|10000|606000000|petr@host.test|Fakturace|Polní|9|Plzeň|30100|11122233|CZ11122233",
                 LastOrder("state, typdoruceni, zpusobplatby, titul, userfirstname, userlastname, firma, ulice, cp, mesto, psc, tel, email, fafirma, faulice, facp, famesto, fapsc, faico, fadic"));
-            Assert.Contains(Shop.Mails(sent), m => m.Contains("jmeno : Petr Host"));
+            Assert.Contains(Shop.NewMails(before), m => m.Contains("jmeno : Petr Host"));
         }
 
         [Fact]

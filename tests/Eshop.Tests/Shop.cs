@@ -134,11 +134,14 @@ namespace Eshop.Tests
             return cmd.ExecuteScalar();
         }
 
-        /// <summary>The mails that reached the shop's mailbox since <paramref name="since"/>.</summary>
-        public static List<string> Mails(DateTime since)
+        /// <summary>The mails in the shop's mailbox now.</summary>
+        public static string[] Mailbox() => Directory.GetFiles(MailDir);
+
+        /// <summary>The mails that reached the shop's mailbox since it held <paramref name="before"/>.</summary>
+        public static List<string> NewMails(string[] before)
         {
             System.Threading.Thread.Sleep(500);
-            return Directory.GetFiles(MailDir).Where(f => File.GetLastWriteTimeUtc(f) >= since.AddSeconds(-1)).Select(File.ReadAllText).ToList();
+            return Mailbox().Except(before).Select(File.ReadAllText).ToList();
         }
     }
 }

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using OpenQA.Selenium;
+using OpenQA.Selenium.Chrome;
+using Xunit;
+
+namespace Eshop.Tests
+{
+    /// <summary>The contact page and its form (Kontakty.aspx), messages (Msg.aspx) and the error page.</summary>
+    public class ContactTests
+    {
+        static string Contact(int language) => (string)Shop.Scalar("SELECT body FROM dbo.kontakt WHERE language = @language", ("language", language));
+
+        static Dictionary<string, string> Message(string address) => new Dictionary<string, string>
+        {
+            ["Napistenam1$TextBox3"] = address, ["Napistenam1$TextBox1"] = "Dotaz na kavu", ["Napistenam1$TextBox2"] = "Mate zrnkovou kavu?",
+        };
+
+        [Fact]
+        public void TheContactPageShowsTheContactTextOfTheVisitorsLanguage()
+        {
+            var shop = new Shop();
+            shop.Get("Kontakty.aspx");
+            Assert.Contains(Contact(1), shop.Html);
+            shop.Post("Header1$DropDownList1", new Dictionary<string, string> { ["Header1$DropDownList1"] = "2" });
+            Assert.Contains(Contact(2), shop.Html);
+        }
+
+        [Fact]
+        public void TheContactFormMailsTheShopFromTheShopperAndThanks()
+        {
+            var shop = new Shop();
+            shop.Get("Kontakty.aspx");
+            var before = Shop.Mailbox();
+            shop.Post("Napistenam1$Button1", Message("karel@zakaznik.test"));
+            Assert.Equal("Dotaz byla odeslán, děkujeme za Váš zájem.", shop.Text("ContentPlaceHolder1_Label2"));
+            string mail = Assert.Single(Shop.NewMails(before), m => m.Contains("From: karel@zakaznik.test"));
+            Assert.Contains("To: obchod@eshop.test", mail);
+            Assert.Contains("Subject: Dotaz na kavu", mail);
+            Assert.Contains("Mate zrnkovou kavu?", mail);
+        }
+
+        [Fact]
+        public void InABrowserAnEmptyAddressIsRefusedBeforeAnythingIsSent()
+        {
+            var options = new ChromeOptions { BinaryLocation = "/usr/bin/chromium" };
+            options.AddArguments("--headless", "--no-sandbox", "--disable-gpu", "--disable-quic", "--no-first-run",
+                "--disable-background-networking", "--disable-component-update", "--disable-sync");
+            using var service = ChromeDriverService.CreateDefaultService("/usr/bin", "chromedriver");
+            using var browser = new ChromeDriver(service, options);
+            browser.Navigate().GoToUrl(Shop.Address + "Kontakty.aspx");
+            var before = Shop.Mailbox();
+            browser.FindElement(By.Id("ctl00_ContentPlaceHolder1_Napistenam1_TextBox1")).SendKeys("Dotaz");
+            browser.FindElement(By.Id("ctl00_ContentPlaceHolder1_Napistenam1_TextBox2")).SendKeys("Text");
+            browser.FindElement(By.Id("ctl00_ContentPlaceHolder1_Napistenam1_Button1")).Click();
+            Assert.True(browser.FindElement(By.Id("ctl00_ContentPlaceHolder1_Napistenam1_RequiredFieldValidator1")).Displayed);
+            Assert.EndsWith("Kontakty.aspx", browser.Url);
+            Assert.Empty(Shop.NewMails(before));
+        }
+
+        [Fact]
+        public void MsgShowsATextOfTheVisitorsLanguageOrTheGivenTextEncoded()
+        {
+            var shop = new Shop();
+            shop.Get("Msg.aspx?idmsg=64");
+            Assert.Equal((string)Shop.Scalar("SELECT text FROM dbo.texty WHERE id = 64 AND language = 1"), shop.Text("ContentPlaceHolder1_Label2"));
+            shop.Get("Msg.aspx?msg=" + Uri.EscapeDataString("<b>tučně</b>"));
+            Assert.Contains("&lt;b&gt;tučně&lt;/b&gt;", shop.Html);
+            Assert.DoesNotContain("<b>tučně</b>", shop.Html);
+        }
+
+        [Fact]
+        public void AnUnhandledErrorEndsOnTheErrorPageWithItsMessageAndSendsNothing()
+        {
+            var shop = new Shop();
+            shop.Get("Kontakty.aspx");
+            var before = Shop.Mailbox();
+            shop.Post("Napistenam1$Button1", Message("to neni adresa"));
+            Assert.Contains("WebFormError.aspx", shop.Url.ToString());
+            Assert.Equal("The specified string is not in the form required for an e-mail address.", shop.Text("Label1"));
+            Assert.Empty(Shop.NewMails(before));
+        }
+    }
+}
