@@ -46,5 +46,22 @@ namespace Eshop.Tests
             shop.Post("Header1$DropDownList1", new Dictionary<string, string> { ["Header1$DropDownList1"] = "1" });
             AssertHomePageIn(shop, 1);
         }
+
+        [Fact]
+        public void ASignedInVipCustomerSeesTheVipPriceBesideTheOrdinaryOne()
+        {
+            var shop = AccountTests.SignIn("vip", "vip");
+            shop.Get("Default.aspx");
+            Assert.Contains("<td>Espresso Brazílie Santos 250 g</td><td>169.00</td><td><s>189.00</s></td>", shop.Html);
+        }
+
+        [Fact]
+        public void BuyingAnArticleThatIsNotInTheLanguageAddsNothing()
+        {
+            using var conn = Shop.Db();
+            using var cmd = new Npgsql.NpgsqlCommand("SELECT errcode FROM dbo.proc_order_kosik_additem(iduser => 0, idlanguage => 1, session => 'test-unknown', idarticle => 99, pocet => 1)", conn);
+            Assert.True((int)cmd.ExecuteScalar() > 0);
+            Assert.Equal(0L, Shop.Scalar("SELECT count(*) FROM dbo.orders o JOIN dbo.order_items i ON i.idorder = o.id WHERE o.session = 'test-unknown'"));
+        }
     }
 }
