@@ -26,15 +26,22 @@ namespace Eshop.Tests
             return shop;
         }
 
+        /// <summary>Registers a new customer through the page and gives their login name.</summary>
+        static string Register(Shop shop)
+        {
+            string login = NewLogin();
+            shop.Get("WebFormRegistrace.aspx");
+            shop.Post("Button1", Registration(login));
+            return login;
+        }
+
         static long Users(string login) => (long)Shop.Scalar("SELECT count(*) FROM dbo.users WHERE loginname = @login", ("login", login));
 
         [Fact]
         public void RegisteringStoresWhatWasTypedAndShowsTheRegisteredMessage()
         {
             var shop = new Shop();
-            shop.Get("WebFormRegistrace.aspx");
-            string login = NewLogin();
-            shop.Post("Button1", Registration(login));
+            string login = Register(shop);
             Assert.Equal((string)Shop.Scalar("SELECT text FROM dbo.texty WHERE id = 65 AND language = 1"), shop.Text("ContentPlaceHolder1_Label2"));
             Assert.Equal("Bc.|Jan|Novák|Dlouhá|12|Praha|11000|2|Krátká|34|Brno|60200|3|777123456|jan@novak.test|tajne|0",
                 Shop.Scalar("SELECT concat_ws('|', titul, firstname, lastname, ulice, cp, mesto, psc, stat, faulice, facp, famesto, fapsc, fastat, tel, email, pwd, typ) FROM dbo.users WHERE loginname = @login", ("login", login)));
@@ -80,9 +87,7 @@ namespace Eshop.Tests
         public void TheRegistrationPageShowsTheSignedInCustomersProfile()
         {
             var shop = new Shop();
-            shop.Get("WebFormRegistrace.aspx");
-            string login = NewLogin();
-            shop.Post("Button1", Registration(login));
+            string login = Register(shop);
             shop = SignIn(login, "tajne");
             shop.Get("WebFormRegistrace.aspx");
             foreach (var field in Registration(login))
@@ -96,9 +101,7 @@ namespace Eshop.Tests
         public void DeletingTheAccountRemovesItsRowAndSigningInFails()
         {
             var shop = new Shop();
-            shop.Get("WebFormRegistrace.aspx");
-            string login = NewLogin();
-            shop.Post("Button1", Registration(login));
+            string login = Register(shop);
             shop = SignIn(login, "tajne");
             shop.Get("WebFormRegistrace.aspx");
             shop.Post("Button1", new Dictionary<string, string> { ["TextBox2"] = "tajne", ["TextBox1"] = "tajne", ["CheckBox1"] = "on" });
