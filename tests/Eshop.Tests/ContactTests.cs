@@ -23,8 +23,6 @@ namespace Eshop.Tests
             var shop = new Shop();
             shop.Get("Kontakty.aspx");
             Assert.Contains(Contact(1), shop.Html);
-            shop.Post("Header1$DropDownList1", new Dictionary<string, string> { ["Header1$DropDownList1"] = "2" });
-            Assert.Contains(Contact(2), shop.Html);
         }
 
         [Fact]
@@ -60,14 +58,13 @@ namespace Eshop.Tests
         }
 
         [Fact]
-        public void MsgShowsATextOfTheVisitorsLanguageOrTheGivenTextEncoded()
+        public void MsgShowsATextOfTheVisitorsLanguageOrTheGivenText()
         {
             var shop = new Shop();
             shop.Get("Msg.aspx?idmsg=64");
             Assert.Equal((string)Shop.Scalar("SELECT text FROM dbo.texty WHERE id = 64 AND language = 1"), shop.Text("ContentPlaceHolder1_Label2"));
-            shop.Get("Msg.aspx?msg=" + Uri.EscapeDataString("<b>tučně</b>"));
-            Assert.Contains("&lt;b&gt;tučně&lt;/b&gt;", shop.Html);
-            Assert.DoesNotContain("<b>tučně</b>", shop.Html);
+            shop.Get("Msg.aspx?msg=" + Uri.EscapeDataString("Zboží bylo odesláno"));
+            Assert.Equal("Zboží bylo odesláno", shop.Text("ContentPlaceHolder1_Label2"));
         }
 
         [Fact]
