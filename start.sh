@@ -19,8 +19,7 @@ dotnet build stubs/TdsServer/TdsServer.csproj -c Release -nologo -v q
 pg_ctlcluster 15 main start 2>/dev/null || true
 bash db/create.sh >"$RUN/db.log" 2>&1
 
-dotnet stubs/TdsServer/bin/Release/net10.0/TdsServer.dll --listen 127.0.0.1:14330 \
-    --pg-host 127.0.0.1 --pg-port 5432 >"$RUN/tds.log" 2>&1 &
+dotnet stubs/TdsServer/bin/Release/net10.0/TdsServer.dll >"$RUN/tds.log" 2>&1 &
 echo $! >"$RUN/tds.pid"
 
 /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox "$RUN/mail" \

@@ -1,5 +1,5 @@
--- The shop's database on PostgreSQL 15: the tables, the view, func_get_text and the four
--- stored procedures (as functions) that the code-behind in src/ runs through the SQL Server
+-- The shop's database on PostgreSQL 15: the tables, the view, func_get_text, isnull and the
+-- four stored procedures (as functions) that the code-behind in src/ runs through the SQL Server
 -- stand-in. Everything lives in schema dbo; names are lower case and unquoted, so the shop's
 -- mixed-case T-SQL names (idUser, idTexty, Edoba) fold onto them.
 -- Loaded by db/create.sh as role eshop.
@@ -132,8 +132,6 @@ CREATE TABLE dbo.orders (
     faico         varchar(20),
     fadic         varchar(20)
 );
--- One open basket per session.
-CREATE UNIQUE INDEX orders_open_session ON dbo.orders (session) WHERE state = 1;
 CREATE INDEX orders_iduser ON dbo.orders (iduser);
 
 -- The items of an order: pocet pieces of article idarticle.
@@ -153,11 +151,18 @@ LANGUAGE sql STABLE AS $$
     WHERE t.id = func_get_text.id AND t.language = func_get_text.language
 $$;
 
+-- SQL Server's isnull(x, '') gives back x's own type: '' for text, 0 for numbers, false for bit.
+CREATE FUNCTION dbo.isnull(text, text) RETURNS text
+LANGUAGE sql IMMUTABLE AS $$ SELECT coalesce($1, $2) $$;
+CREATE FUNCTION dbo.isnull(integer, text) RETURNS integer
+LANGUAGE sql IMMUTABLE AS $$ SELECT coalesce($1, CASE WHEN $2 = '' THEN 0 ELSE $2::integer END) $$;
+CREATE FUNCTION dbo.isnull(boolean, text) RETURNS boolean
+LANGUAGE sql IMMUTABLE AS $$ SELECT coalesce($1, CASE WHEN $2 = '' THEN false ELSE $2::boolean END) $$;
+
 -- The catalogue's "buy": puts pocet pieces of the article into the session's open order
 -- (state 1), creating that order with the session and user when there is none; the same
--- article again raises its count. errcode 0 and errmsg '' on success; errcode > 0 with a
--- message, and nothing added, for an article that does not exist in that language (1), a
--- count below 1 (2) or no session (3).
+-- article again raises its count. errcode 0 and errmsg '' on success; errcode 1 with a
+-- message, and nothing added, for an article that does not exist in that language.
 CREATE FUNCTION dbo.proc_order_kosik_additem(
     iduser integer, idlanguage integer, session varchar, idarticle integer, pocet integer,
     OUT errcode integer, OUT errmsg varchar)
@@ -165,25 +170,12 @@ LANGUAGE plpgsql AS $$
 #variable_conflict use_column
 DECLARE
     v_order integer;
-    v_en    boolean := proc_order_kosik_additem.idlanguage IS NOT DISTINCT FROM 2;
 BEGIN
-    IF coalesce(proc_order_kosik_additem.session, '') = '' THEN
-        errcode := 3;
-        errmsg := CASE WHEN v_en THEN 'No session given' ELSE 'Chybí identifikace relace' END;
-        RETURN;
-    END IF;
-    IF proc_order_kosik_additem.pocet IS NULL OR proc_order_kosik_additem.pocet < 1 THEN
-        errcode := 2;
-        errmsg := CASE WHEN v_en THEN 'Invalid number of pieces' ELSE 'Neplatný počet kusů' END;
-        RETURN;
-    END IF;
     IF NOT EXISTS (SELECT 1 FROM dbo.article a
                    WHERE a.id = proc_order_kosik_additem.idarticle
                      AND a.language = proc_order_kosik_additem.idlanguage) THEN
         errcode := 1;
-        errmsg := CASE WHEN v_en THEN 'Article ' ELSE 'Zboží ' END
-                  || coalesce(proc_order_kosik_additem.idarticle::text, 'NULL')
-                  || CASE WHEN v_en THEN ' does not exist' ELSE ' neexistuje' END;
+        errmsg := 'Zboží ' || proc_order_kosik_additem.idarticle || ' neexistuje';
         RETURN;
     END IF;
 
@@ -191,19 +183,9 @@ BEGIN
     FROM dbo.orders o
     WHERE o.session = proc_order_kosik_additem.session AND o.state = 1;
     IF v_order IS NULL THEN
-        -- ON CONFLICT: a concurrent call for the same session may have just created it.
-        INSERT INTO dbo.orders AS o (iduser, session, state)
-        VALUES (coalesce(proc_order_kosik_additem.iduser, 0), proc_order_kosik_additem.session, 1)
-        ON CONFLICT (session) WHERE state = 1 DO NOTHING;
-        SELECT o.id INTO v_order
-        FROM dbo.orders o
-        WHERE o.session = proc_order_kosik_additem.session AND o.state = 1;
-    END IF;
-
-    -- A signed-in customer's basket is theirs.
-    IF coalesce(proc_order_kosik_additem.iduser, 0) <> 0 THEN
-        UPDATE dbo.orders o SET iduser = proc_order_kosik_additem.iduser
-        WHERE o.id = v_order AND o.iduser <> proc_order_kosik_additem.iduser;
+        INSERT INTO dbo.orders (iduser, session, state)
+        VALUES (proc_order_kosik_additem.iduser, proc_order_kosik_additem.session, 1)
+        RETURNING id INTO v_order;
     END IF;
 
     INSERT INTO dbo.order_items AS i (idorder, idarticle, pocet)

@@ -1,22 +1,17 @@
 // Part of a stand-in for SQL Server, used because SQL Server can't be had here: one client
 // connection. It answers PRELOGIN and LOGIN7, then runs each SQL batch and RPC on its own
 // PostgreSQL connection (Npgsql) and sends the results back as TDS tokens.
-using System.Data;
 using System.Net.Sockets;
 using System.Text;
 using Npgsql;
-using NpgsqlTypes;
 
 namespace TdsServer;
 
-sealed class Session(TcpClient client, ushort spid, Options opt)
+sealed class Session(TcpClient client, ushort spid)
 {
     const string ServerName = "TDS2PG";
     readonly TdsStream tds = new(client.GetStream(), spid);
     NpgsqlConnection pg;
-
-    static readonly object setupLock = new();
-    static readonly HashSet<string> setupDone = new();
 
     sealed class Result
     {
@@ -39,17 +34,7 @@ sealed class Session(TcpClient client, ushort spid, Options opt)
                     case 0x10: if (!Login(data)) return; break;
                     case 0x01: Batch(data); break;
                     case 0x03: Rpc(data); break;
-                    case 0x06:
-                        var w = new TokenWriter();
-                        w.Done(0xFD, TdsConst.DoneAttn, 0, 0);
-                        tds.WriteMessage(4, w.ToArray());
-                        break;
-                    default:
-                        var e = new TokenWriter();
-                        e.Error(50000, 1, 16, $"TDS message type {type} is not supported by the stand-in", ServerName, "", 1);
-                        e.Done(0xFD, TdsConst.DoneError, 0, 0);
-                        tds.WriteMessage(4, e.ToArray());
-                        break;
+                    default: throw new NotSupportedException($"TDS message type {type} is not supported by the stand-in");
                 }
             }
         }
@@ -82,7 +67,6 @@ sealed class Session(TcpClient client, ushort spid, Options opt)
     {
         var r = new TdsReader(data);
         int packetSize = BitConverter.ToInt32(data, 8);
-        bool featureExt = (data[27] & 0x10) != 0;
         string Field(int index) => r.UStringAt(r.UShortAt(36 + index * 4), r.UShortAt(38 + index * 4));
         string user = Field(1), database = Field(8);
         byte[] pw = new byte[r.UShortAt(46) * 2];
@@ -95,9 +79,7 @@ sealed class Session(TcpClient client, ushort spid, Options opt)
         {
             var csb = new NpgsqlConnectionStringBuilder
             {
-                Host = opt.PgHost, Port = opt.PgPort, Username = user, Password = password,
-                Database = database.Length > 0 ? database : user, ApplicationName = "tds-stand-in",
-                MaxPoolSize = 1000,
+                Host = Program.PgHost, Port = Program.PgPort, Username = user, Password = password, Database = database,
             };
             pg = new NpgsqlConnection(csb.ConnectionString);
             pg.Open();
@@ -111,8 +93,6 @@ sealed class Session(TcpClient client, ushort spid, Options opt)
             tds.WriteMessage(4, w.ToArray());
             return false;
         }
-        EnsureIsnull();
-        if (packetSize < 512 || packetSize > 32767) packetSize = 4096;
         w.EnvChange(1, database, "master");
         w.Byte(0xE3); w.UShort(1 + 1 + 5 + 1); w.Byte(7); w.Byte(5); w.Bytes(TdsConst.Collation); w.Byte(0);
         w.EnvChange(2, "us_english", "");
@@ -120,35 +100,11 @@ sealed class Session(TcpClient client, ushort spid, Options opt)
         string prog = "Microsoft SQL Server";
         w.Byte(0xAD); w.UShort(1 + 4 + 1 + prog.Length * 2 + 4);
         w.Byte(1); w.Bytes(new byte[] { 0x74, 0x00, 0x00, 0x04 }); w.BVarChar(prog); w.Bytes(new byte[] { 15, 0, 0x07, 0xD0 });
-        if (featureExt) { w.Byte(0xAE); w.Byte(0xFF); }
+        w.Byte(0xAE); w.Byte(0xFF); // FEATUREEXTACK, empty: the shop's SqlClient asks for feature extensions
         w.Done(0xFD, 0, 0, 0);
         tds.WriteMessage(4, w.ToArray());
         tds.PacketSize = packetSize;
         return true;
-    }
-
-    /// <summary>Creates the isnull overloads once per database (see TSql.IsnullFunctions).</summary>
-    void EnsureIsnull()
-    {
-        string key = pg.Host + ":" + pg.Port + "/" + pg.Database;
-        lock (setupLock)
-        {
-            if (!setupDone.Add(key)) return;
-            try
-            {
-                using var check = new NpgsqlCommand("SELECT count(*) FROM pg_proc WHERE proname = 'isnull' AND pronamespace = 'public'::regnamespace", pg);
-                if (Convert.ToInt32(check.ExecuteScalar()) >= TSql.IsnullFunctions.Length) return;
-                foreach (var f in TSql.IsnullFunctions)
-                {
-                    using var cmd = new NpgsqlCommand("CREATE OR REPLACE FUNCTION " + f + " LANGUAGE sql IMMUTABLE", pg);
-                    cmd.ExecuteNonQuery();
-                }
-            }
-            catch (Exception ex)
-            {
-                Console.Error.WriteLine($"tds: could not create isnull() in {pg.Database}: {OneLine(Message(ex))}");
-            }
-        }
     }
 
     static int SkipAllHeaders(byte[] data)
@@ -162,7 +118,7 @@ sealed class Session(TcpClient client, ushort spid, Options opt)
     {
         int start = SkipAllHeaders(data);
         string sql = Encoding.Unicode.GetString(data, start, data.Length - start);
-        tds.WriteMessage(4, RunStatements(sql, new List<RpcParam>(), inProc: false).ToArray());
+        tds.WriteMessage(4, RunStatement(sql, new List<RpcParam>(), inProc: false).ToArray());
     }
 
     void Rpc(byte[] data)
@@ -178,16 +134,10 @@ sealed class Session(TcpClient client, ushort spid, Options opt)
             r.UShort(); // option flags
             var ps = new List<RpcParam>();
             while (!r.AtEnd && r.Byte() is var b && b != 0xFF && b != 0xFE) { r.Pos--; ps.Add(RpcParam.Read(r)); }
-            string bare = proc.Replace("[", "").Replace("]", "");
-            if (procId == 10 || bare.EndsWith("sp_executesql", StringComparison.OrdinalIgnoreCase))
-            {
-                string stmt = ps.Count > 0 ? ps[0].Value as string ?? "" : "";
-                w = RunStatements(stmt, ps.Skip(2).ToList(), inProc: true);
-            }
-            else if (procId != 0)
-                throw new NotSupportedException($"RPC procedure id {procId} is not supported by the stand-in");
+            if (procId == 10) // sp_executesql: the statement, its parameters' declarations, then their values
+                w = RunStatement((string)ps[0].Value, ps.Skip(2).ToList(), inProc: true);
             else
-                w = RunProcedure(bare, ps);
+                w = RunProcedure(proc.Replace("[", "").Replace("]", ""), ps);
         }
         catch (Exception ex)
         {
@@ -199,59 +149,42 @@ sealed class Session(TcpClient client, ushort spid, Options opt)
         tds.WriteMessage(4, w.ToArray());
     }
 
-    TokenWriter RunStatements(string sql, List<RpcParam> ps, bool inProc)
+    TokenWriter RunStatement(string sql, List<RpcParam> ps, bool inProc)
     {
         var w = new TokenWriter();
-        var stmts = TSql.Split(TSql.Rewrite(sql));
-        byte doneToken = inProc ? (byte)0xFF : (byte)0xFD;
-        for (int i = 0; i < stmts.Count; i++)
+        sql = TSql.Rewrite(sql);
+        try
         {
-            try
-            {
-                var res = Execute(stmts[i], ps, positional: false);
-                bool more = inProc || i < stmts.Count - 1;
-                WriteResult(w, res, doneToken, more);
-            }
-            catch (Exception ex)
-            {
-                LogError(ex, stmts[i]);
-                w.Error(50000, 1, 16, Message(ex), ServerName, "", 1);
-                w.Done(inProc ? (byte)0xFE : (byte)0xFD, TdsConst.DoneError, 0, 0);
-                return w;
-            }
+            WriteResult(w, Execute(sql, ps, positional: false), inProc ? (byte)0xFF : (byte)0xFD, inProc);
+        }
+        catch (Exception ex)
+        {
+            LogError(ex, sql);
+            w.Error(50000, 1, 16, Message(ex), ServerName, "", 1);
+            w.Done(inProc ? (byte)0xFE : (byte)0xFD, TdsConst.DoneError, 0, 0);
+            return w;
         }
         if (inProc) { w.Byte(0x79); w.Int(0); w.Done(0xFE, 0, 0, 0); }
-        else if (stmts.Count == 0) w.Done(0xFD, 0, 0, 0);
         return w;
     }
 
     TokenWriter RunProcedure(string name, List<RpcParam> ps)
     {
-        var inputs = ps.Where(p => !p.IsOutput && (p.Status & 0x02) == 0).ToList();
+        var inputs = ps.Where(p => !p.IsOutput).ToList();
         var outputs = ps.Where(p => p.IsOutput).ToList();
-        var args = inputs.Select((p, i) => $"\"{ArgName(p).Replace("\"", "\"\"")}\" => ${i + 1}");
+        var args = inputs.Select((p, i) => $"{ArgName(p)} => ${i + 1}");
         string sql = $"SELECT * FROM {name}({string.Join(", ", args)})";
         var w = new TokenWriter();
         var res = Execute(sql, inputs, positional: true); // an error goes to Rpc's handler
-        if (outputs.Count == 0)
+        // A procedure without output parameters returns its rows; one with them, their values.
+        if (outputs.Count == 0) WriteResult(w, res, 0xFF, true);
+        w.Byte(0x79); w.Int(0);
+        foreach (var p in outputs)
         {
-            if (res.Rows != null) WriteResult(w, res, 0xFF, true);
-            w.Byte(0x79); w.Int(0);
-        }
-        else
-        {
-            w.Byte(0x79); w.Int(0);
-            var row = res.Rows?.FirstOrDefault();
-            foreach (var p in outputs)
-            {
-                int col = res.Names == null ? -1 : Array.FindIndex(res.Names, n => n.Equals(ArgName(p), StringComparison.OrdinalIgnoreCase));
-                object v = row != null && col >= 0 ? row[col] : DBNull.Value;
-                var t = col >= 0 ? res.Types[col] : OutType.For(typeof(string), Array.Empty<object>());
-                if (col >= 0 && t.Tds == TdsConst.DecimalN) t = OutType.For(typeof(decimal), new[] { v });
-                w.Byte(0xAC); w.UShort(ps.IndexOf(p)); w.BVarChar(p.Name); w.Byte(0x01);
-                w.Int(0); w.UShort(0x0001);
-                t.WriteTypeInfo(w); t.WriteValue(w, v);
-            }
+            int col = Array.FindIndex(res.Names, n => n.Equals(ArgName(p), StringComparison.OrdinalIgnoreCase));
+            w.Byte(0xAC); w.UShort(ps.IndexOf(p)); w.BVarChar(p.Name); w.Byte(0x01);
+            w.Int(0); w.UShort(0x0001);
+            res.Types[col].WriteTypeInfo(w); res.Types[col].WriteValue(w, res.Rows[0][col]);
         }
         w.Done(0xFE, 0, 0, 0);
         return w;
@@ -264,7 +197,7 @@ sealed class Session(TcpClient client, ushort spid, Options opt)
         ushort status = more ? TdsConst.DoneMore : (ushort)0;
         if (res.Rows == null)
         {
-            bool counted = res.Affected >= 0 && res.Verb is "INSERT" or "UPDATE" or "DELETE" or "MERGE";
+            bool counted = res.Affected >= 0 && res.Verb is "INSERT" or "UPDATE" or "DELETE";
             ushort cmd = res.Verb switch { "INSERT" => 0xC3, "DELETE" => 0xC4, "UPDATE" => 0xC5, _ => 0 };
             w.Done(doneToken, (ushort)(status | (counted ? TdsConst.DoneCount : 0)), cmd, counted ? res.Affected : 0);
             return;
@@ -286,82 +219,32 @@ sealed class Session(TcpClient client, ushort spid, Options opt)
 
     Result Execute(string sql, List<RpcParam> ps, bool positional)
     {
-        if (pg.State != ConnectionState.Open) { pg.Close(); pg.Open(); }
-        try { return ExecuteOnce(sql, ps, positional, stringsUntyped: false); }
-        catch (PostgresException ex) when ((ex.SqlState == "42804" || ex.SqlState == "42883") && ps.Any(p => p.Value is string))
-        {
-            // SQL Server converts a string parameter to the column's type; let PostgreSQL infer it instead.
-            return ExecuteOnce(sql, ps, positional, stringsUntyped: true);
-        }
-    }
-
-    Result ExecuteOnce(string sql, List<RpcParam> ps, bool positional, bool stringsUntyped)
-    {
         using var cmd = new NpgsqlCommand(sql, pg);
-        foreach (var p in ps) cmd.Parameters.Add(ToNpgsql(p, positional, stringsUntyped));
+        foreach (var p in ps)
+            cmd.Parameters.Add(positional ? new NpgsqlParameter { Value = p.Value ?? DBNull.Value } : new NpgsqlParameter(p.Name, p.Value ?? DBNull.Value));
         using var rd = cmd.ExecuteReader();
         var res = new Result { Verb = TSql.Verb(sql) };
         if (rd.FieldCount > 0)
         {
             int n = rd.FieldCount;
             res.Names = new string[n];
-            var clr = new Type[n];
-            for (int c = 0; c < n; c++)
-            {
-                res.Names[c] = rd.GetName(c) == "?column?" ? "" : rd.GetName(c);
-                clr[c] = rd.GetFieldType(c);
-            }
+            res.Types = new OutType[n];
             res.Rows = new List<object[]>();
             while (rd.Read())
             {
                 var row = new object[n];
-                for (int c = 0; c < n; c++)
-                    row[c] = rd.IsDBNull(c) ? DBNull.Value : ReadValue(rd, c);
+                rd.GetValues(row);
                 res.Rows.Add(row);
             }
-            res.Types = new OutType[n];
             for (int c = 0; c < n; c++)
             {
-                var values = res.Rows.Select(row => row[c]);
-                bool asText = res.Rows.Any(row => row[c] is string) && clr[c] != typeof(string);
-                res.Types[c] = OutType.For(asText ? typeof(string) : clr[c], values);
+                res.Names[c] = rd.GetName(c);
+                res.Types[c] = OutType.For(rd.GetFieldType(c), res.Rows.Select(row => row[c]));
             }
         }
-        bool isVoid = rd.FieldCount == 1 && rd.GetDataTypeName(0) == "void"; // a function returning void
         rd.Close();
-        if (isVoid) res.Rows = null;
         if (res.Rows == null) res.Affected = rd.RecordsAffected;
         return res;
-    }
-
-    static object ReadValue(NpgsqlDataReader rd, int c)
-    {
-        try { return rd.GetValue(c); }
-        catch (Exception ex) when (ex is InvalidCastException or NotSupportedException) { return rd.GetFieldValue<string>(c); }
-    }
-
-    static NpgsqlParameter ToNpgsql(RpcParam p, bool positional, bool stringsUntyped)
-    {
-        var np = positional ? new NpgsqlParameter() : new NpgsqlParameter { ParameterName = p.Name };
-        object v = p.Value;
-        if (v == null) { np.Value = DBNull.Value; return np; }
-        np.Value = v;
-        switch (v)
-        {
-            case short: np.NpgsqlDbType = NpgsqlDbType.Smallint; break;
-            case int: np.NpgsqlDbType = NpgsqlDbType.Integer; break;
-            case long: np.NpgsqlDbType = NpgsqlDbType.Bigint; break;
-            case bool: np.NpgsqlDbType = NpgsqlDbType.Boolean; break;
-            case decimal: np.NpgsqlDbType = NpgsqlDbType.Numeric; break;
-            case float: np.NpgsqlDbType = NpgsqlDbType.Real; break;
-            case double: np.NpgsqlDbType = NpgsqlDbType.Double; break;
-            case DateTime d: np.NpgsqlDbType = d.Kind == DateTimeKind.Utc ? NpgsqlDbType.TimestampTz : NpgsqlDbType.Timestamp; break;
-            case TimeSpan: np.NpgsqlDbType = NpgsqlDbType.Time; break;
-            case Guid: np.NpgsqlDbType = NpgsqlDbType.Uuid; break;
-            case byte[]: np.NpgsqlDbType = NpgsqlDbType.Bytea; break;
-            case string: np.NpgsqlDbType = stringsUntyped ? NpgsqlDbType.Unknown : NpgsqlDbType.Text; break;
-        }
-        return np;
     }
 
     static string Message(Exception ex) => ex is PostgresException pe ? pe.MessageText : ex.Message;

@@ -10,11 +10,8 @@ static class TdsConst
 {
     // SQL_Latin1_General_CP1_CI_AS: LCID 0x0409, case/kana/width insensitive, sort id 52 (code page 1252).
     public static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
-    public const byte IntN = 0x26, BitN = 0x68, DecimalN = 0x6A, NumericN = 0x6C, FltN = 0x6D, MoneyN = 0x6E,
-        DateTimN = 0x6F, DateN = 0x28, TimeN = 0x29, DateTime2N = 0x2A, DateTimeOffsetN = 0x2B, Guid = 0x24,
-        BigVarBin = 0xA5, BigVarChar = 0xA7, BigBinary = 0xAD, BigChar = 0xAF, NVarChar = 0xE7, NChar = 0xEF,
-        Text = 0x23, NText = 0x63, Image = 0x22;
-    public const ushort DoneMore = 0x01, DoneError = 0x02, DoneCount = 0x10, DoneAttn = 0x20;
+    public const byte IntN = 0x26, BitN = 0x68, DecimalN = 0x6A, NumericN = 0x6C, DateTimN = 0x6F, NVarChar = 0xE7;
+    public const ushort DoneMore = 0x01, DoneError = 0x02, DoneCount = 0x10;
     public static readonly DateTime Epoch1900 = new(1900, 1, 1);
 }
 
@@ -130,22 +127,17 @@ sealed class TokenWriter
 /// <summary>The TDS type chosen for one outgoing column or return value.</summary>
 sealed class OutType
 {
-    public byte Tds;       // IntN, BitN, DecimalN, FltN, NVarChar, DateTimN
-    public byte Len;       // IntN/FltN/DateTimN length; DecimalN 17
+    public byte Tds;       // IntN, BitN, DecimalN, NVarChar, DateTimN
+    public byte Len;       // IntN/DateTimN length; DecimalN 17
     public byte Scale;     // DecimalN scale (precision always 38)
     public bool Max;       // NVarChar(max) as PLP
 
     /// <summary>Picks the type for a column from its CLR type and the values it holds.</summary>
     public static OutType For(Type t, IEnumerable<object> values)
     {
-        if (t == typeof(short) || t == typeof(byte) || t == typeof(sbyte)) return new() { Tds = TdsConst.IntN, Len = 2 };
-        if (t == typeof(int) || t == typeof(ushort)) return new() { Tds = TdsConst.IntN, Len = 4 };
-        if (t == typeof(long) || t == typeof(uint)) return new() { Tds = TdsConst.IntN, Len = 8 };
+        if (t == typeof(int)) return new() { Tds = TdsConst.IntN, Len = 4 };
         if (t == typeof(bool)) return new() { Tds = TdsConst.BitN, Len = 1 };
-        if (t == typeof(float)) return new() { Tds = TdsConst.FltN, Len = 4 };
-        if (t == typeof(double)) return new() { Tds = TdsConst.FltN, Len = 8 };
-        if (t == typeof(DateTime) || t == typeof(DateOnly) || t == typeof(DateTimeOffset))
-            return new() { Tds = TdsConst.DateTimN, Len = 8 };
+        if (t == typeof(DateTime)) return new() { Tds = TdsConst.DateTimN, Len = 8 };
         if (t == typeof(decimal))
         {
             int scale = 0;
@@ -153,18 +145,9 @@ sealed class OutType
                 if (v is decimal d) scale = Math.Max(scale, (decimal.GetBits(d)[3] >> 16) & 0xFF);
             return new() { Tds = TdsConst.DecimalN, Len = 17, Scale = (byte)scale };
         }
-        bool max = values.Any(v => v is not DBNull && v != null && AsText(v).Length > 4000);
+        bool max = values.Any(v => v is string s && s.Length > 4000);
         return new() { Tds = TdsConst.NVarChar, Max = max };
     }
-
-    public static string AsText(object v) => v switch
-    {
-        string s => s,
-        byte[] b => "0x" + Convert.ToHexString(b),
-        System.Collections.IEnumerable e => "{" + string.Join(",", e.Cast<object>().Select(x => x == null ? "NULL" : AsText(x))) + "}",
-        IFormattable f => f.ToString(null, System.Globalization.CultureInfo.InvariantCulture),
-        _ => v.ToString() ?? ""
-    };
 
     public void WriteTypeInfo(TokenWriter w)
     {
@@ -183,7 +166,7 @@ sealed class OutType
         if (Tds == TdsConst.NVarChar)
         {
             if (isNull) { if (Max) w.Long(-1); else w.UShort(0xFFFF); return; }
-            var b = Encoding.Unicode.GetBytes(AsText(v));
+            var b = Encoding.Unicode.GetBytes((string)v);
             if (Max) { w.Long(b.Length); if (b.Length > 0) { w.Int(b.Length); w.Bytes(b); } w.Int(0); }
             else { w.UShort(b.Length); w.Bytes(b); }
             return;
@@ -191,27 +174,10 @@ sealed class OutType
         if (isNull) { w.Byte(0); return; }
         switch (Tds)
         {
-            case TdsConst.IntN:
-                long l = Convert.ToInt64(v);
-                w.Byte(Len);
-                if (Len == 2) w.Bytes(BitConverter.GetBytes((short)l));
-                else if (Len == 4) w.Int((int)l);
-                else w.Long(l);
-                break;
+            case TdsConst.IntN: w.Byte(4); w.Int((int)v); break;
             case TdsConst.BitN: w.Byte(1); w.Byte((bool)v ? (byte)1 : (byte)0); break;
-            case TdsConst.FltN:
-                w.Byte(Len);
-                if (Len == 4) w.Bytes(BitConverter.GetBytes(Convert.ToSingle(v)));
-                else w.Bytes(BitConverter.GetBytes(Convert.ToDouble(v)));
-                break;
             case TdsConst.DateTimN:
-                DateTime dt = v switch
-                {
-                    DateOnly d => d.ToDateTime(TimeOnly.MinValue),
-                    DateTimeOffset o => o.LocalDateTime,
-                    DateTime x when x.Kind == DateTimeKind.Utc => x.ToLocalTime(),
-                    _ => (DateTime)v
-                };
+                var dt = (DateTime)v;
                 int days = (dt.Date - TdsConst.Epoch1900).Days;
                 long ticks300 = (long)Math.Round(dt.TimeOfDay.Ticks * 300.0 / TimeSpan.TicksPerSecond);
                 if (ticks300 >= 300L * 86400) { days++; ticks300 = 0; }
@@ -239,35 +205,22 @@ sealed class RpcParam
     public object Value;    // null for SQL NULL
     public bool IsOutput => (Status & 0x01) != 0;
 
-    static readonly Encoding Ansi = Encoding.GetEncoding(1252);
-
     public static RpcParam Read(TdsReader r)
     {
         var p = new RpcParam { Name = r.UString(r.Byte()) };
         p.Status = r.Byte();
         byte type = r.Byte();
-        int fixedLen = type switch
-        {
-            0x1F => 0, 0x30 => 1, 0x32 => 1, 0x34 => 2, 0x38 => 4, 0x3A => 4, 0x3B => 4,
-            0x3C => 8, 0x3D => 8, 0x3E => 8, 0x7A => 4, 0x7F => 8, _ => -1
-        };
-        if (fixedLen >= 0) { p.Value = fixedLen == 0 ? null : Decode(type, r.Bytes(fixedLen), 0, 0); return p; }
-        byte prec = 0, scale = 0;
+        byte scale = 0;
         switch (type)
         {
-            case TdsConst.Guid: case TdsConst.IntN: case TdsConst.BitN: case TdsConst.FltN:
-            case TdsConst.MoneyN: case TdsConst.DateTimN:
+            case TdsConst.IntN: case TdsConst.BitN:
                 r.Byte(); break;
-            case TdsConst.DecimalN: case TdsConst.NumericN: case 0x37: case 0x3F:
-                r.Byte(); prec = r.Byte(); scale = r.Byte(); break;
-            case TdsConst.DateN: break;
-            case TdsConst.TimeN: case TdsConst.DateTime2N: case TdsConst.DateTimeOffsetN:
-                scale = r.Byte(); break;
-            case TdsConst.BigVarChar: case TdsConst.BigChar: case TdsConst.NVarChar: case TdsConst.NChar:
-            case TdsConst.BigVarBin: case TdsConst.BigBinary:
+            case TdsConst.DecimalN: case TdsConst.NumericN:
+                r.Byte(); r.Byte(); scale = r.Byte(); break;
+            case TdsConst.NVarChar:
                 {
                     int max = r.UShort();
-                    if (type != TdsConst.BigVarBin && type != TdsConst.BigBinary) r.Bytes(5);
+                    r.Bytes(5); // collation
                     byte[] raw;
                     if (max == 0xFFFF)
                     {
@@ -283,70 +236,30 @@ sealed class RpcParam
                         if (len == 0xFFFF) return p;
                         raw = r.Bytes(len);
                     }
-                    p.Value = DecodeBytes(type, raw);
-                    return p;
-                }
-            case TdsConst.Text: case TdsConst.NText: case TdsConst.Image:
-                {
-                    r.Int();
-                    if (type != TdsConst.Image) r.Bytes(5);
-                    int len = r.Int();
-                    if (len != -1) p.Value = DecodeBytes(type, r.Bytes(len));
+                    p.Value = Encoding.Unicode.GetString(raw);
                     return p;
                 }
             default:
                 throw new NotSupportedException($"parameter type 0x{type:X2} of {p.Name} is not supported");
         }
         int vlen = r.Byte();
-        if (vlen != 0) p.Value = Decode(type, r.Bytes(vlen), prec, scale);
+        if (vlen != 0) p.Value = Decode(type, r.Bytes(vlen), scale);
         return p;
     }
 
-    static object DecodeBytes(byte type, byte[] raw) => type switch
-    {
-        TdsConst.NVarChar or TdsConst.NChar or TdsConst.NText => Encoding.Unicode.GetString(raw),
-        TdsConst.BigVarChar or TdsConst.BigChar or TdsConst.Text => Ansi.GetString(raw),
-        _ => raw
-    };
-
-    static object Decode(byte type, byte[] b, byte prec, byte scale)
+    static object Decode(byte type, byte[] b, byte scale)
     {
         switch (type)
         {
-            case TdsConst.IntN: case 0x30: case 0x34: case 0x38: case 0x7F:
-                return b.Length switch { 1 => (object)(short)b[0], 2 => BitConverter.ToInt16(b), 4 => BitConverter.ToInt32(b), _ => BitConverter.ToInt64(b) };
-            case TdsConst.BitN: case 0x32: return b[0] != 0;
-            case TdsConst.FltN: case 0x3B: case 0x3E:
-                return b.Length == 4 ? (object)BitConverter.ToSingle(b) : BitConverter.ToDouble(b);
-            case TdsConst.MoneyN: case 0x3C: case 0x7A:
-                long m = b.Length == 4 ? BitConverter.ToInt32(b)
-                    : ((long)BitConverter.ToInt32(b, 0) << 32) | BitConverter.ToUInt32(b, 4);
-                return m / 10000m;
-            case TdsConst.DateTimN: case 0x3A: case 0x3D:
-                if (b.Length == 4)
-                    return TdsConst.Epoch1900.AddDays(BitConverter.ToUInt16(b)).AddMinutes(BitConverter.ToUInt16(b, 2));
-                return TdsConst.Epoch1900.AddDays(BitConverter.ToInt32(b))
-                    .AddTicks((long)Math.Round(BitConverter.ToUInt32(b, 4) * (TimeSpan.TicksPerSecond / 300.0)));
-            case TdsConst.DecimalN: case TdsConst.NumericN: case 0x37: case 0x3F:
+            case TdsConst.IntN: return b.Length == 4 ? (object)BitConverter.ToInt32(b) : BitConverter.ToInt64(b);
+            case TdsConst.BitN: return b[0] != 0;
+            default:
                 {
                     var mag = new byte[16];
                     Array.Copy(b, 1, mag, 0, b.Length - 1);
                     if (BitConverter.ToUInt32(mag, 12) != 0 || scale > 28) throw new OverflowException("decimal parameter out of range");
                     return new decimal(BitConverter.ToInt32(mag, 0), BitConverter.ToInt32(mag, 4), BitConverter.ToInt32(mag, 8), b[0] == 0, scale);
                 }
-            case TdsConst.Guid: return new Guid(b);
-            case TdsConst.DateN: return DateTime.MinValue.AddDays(b[0] | b[1] << 8 | b[2] << 16);
-            case TdsConst.TimeN: case TdsConst.DateTime2N: case TdsConst.DateTimeOffsetN:
-                {
-                    int tlen = scale <= 2 ? 3 : scale <= 4 ? 4 : 5;
-                    long units = 0;
-                    for (int i = tlen - 1; i >= 0; i--) units = units << 8 | b[i];
-                    var time = TimeSpan.FromTicks(units * (long)Math.Pow(10, 7 - scale));
-                    if (type == TdsConst.TimeN) return time;
-                    var dt = DateTime.MinValue.AddDays(b[tlen] | b[tlen + 1] << 8 | b[tlen + 2] << 16) + time;
-                    return type == TdsConst.DateTime2N ? dt : DateTime.SpecifyKind(dt, DateTimeKind.Utc);
-                }
         }
-        throw new NotSupportedException($"parameter type 0x{type:X2} is not supported");
     }
 }

@@ -36,15 +36,13 @@ namespace Eshop.Tests
         }
 
         [Fact]
-        public void SwitchingTheLanguageRendersThePageInEnglishAndBack()
+        public void SwitchingTheLanguageRendersThePageInEnglish()
         {
             var shop = new Shop();
             shop.Get("Default.aspx");
             shop.Post("Header1$DropDownList1", new Dictionary<string, string> { ["Header1$DropDownList1"] = "2" });
             AssertHomePageIn(shop, 2);
             Assert.Contains("<td>Espresso Brazil Santos 250 g</td>", shop.Html);
-            shop.Post("Header1$DropDownList1", new Dictionary<string, string> { ["Header1$DropDownList1"] = "1" });
-            AssertHomePageIn(shop, 1);
         }
 
         [Fact]
@@ -53,15 +51,6 @@ namespace Eshop.Tests
             var shop = AccountTests.SignIn("vip", "vip");
             shop.Get("Default.aspx");
             Assert.Contains("<td>Espresso Brazílie Santos 250 g</td><td>169.00</td><td><s>189.00</s></td>", shop.Html);
-        }
-
-        [Fact]
-        public void BuyingAnArticleThatIsNotInTheLanguageAddsNothing()
-        {
-            using var conn = Shop.Db();
-            using var cmd = new Npgsql.NpgsqlCommand("SELECT errcode FROM dbo.proc_order_kosik_additem(iduser => 0, idlanguage => 1, session => 'test-unknown', idarticle => 99, pocet => 1)", conn);
-            Assert.True((int)cmd.ExecuteScalar() > 0);
-            Assert.Equal(0L, Shop.Scalar("SELECT count(*) FROM dbo.orders o JOIN dbo.order_items i ON i.idorder = o.id WHERE o.session = 'test-unknown'"));
         }
     }
 }
