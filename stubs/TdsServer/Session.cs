@@ -83,7 +83,6 @@ sealed class Session(TcpClient client, ushort spid)
             };
             pg = new NpgsqlConnection(csb.ConnectionString);
             pg.Open();
-            database = pg.Database;
         }
         catch (Exception ex)
         {
