@@ -188,7 +188,8 @@ INSERT INTO dbo.kontakt (language, body) VALUES
         || 'Phone: +420 222 123 456 (Mon–Fri 9 am–5 pm)<br />E-mail: info@kavovy-koutek.example<br />'
         || 'Company ID: 12345678, VAT number: CZ12345678');
 
--- The administrator (typ 666) and a VIP customer.
+-- The administrator (typ 666) and a VIP customer, passwords admin and vip; pwd holds what
+-- Eshop.App_Code.Heslo.Hash makes of the login name and password.
 INSERT INTO dbo.users (id, titul, firstname, middlename, lastname, firma, email, tel, pohlavi, typ,
                        ulice, cp, mesto, psc, stat, fafirma, faulice, facp, famesto, fapsc, fastat,
                        faico, fadic, zasilatnovinky, edoba, loginname, pwd, sleva, vip) VALUES
@@ -196,12 +197,12 @@ INSERT INTO dbo.users (id, titul, firstname, middlename, lastname, firma, email,
         '+420 222 123 456', 'male', 666,
         'Vinohradská', '1234/56', 'Praha', '12000', 1,
         'Kávový koutek s.r.o.', 'Vinohradská', '1234/56', 'Praha', '12000', 1,
-        '12345678', 'CZ12345678', false, '0', 'admin', 'admin', 0, false),
+        '12345678', 'CZ12345678', false, '0', 'admin', 'TYBO9BzOGvnJPvO7gMOusSBu+KfNIfRmXcBUqh8MNvA=', 0, false),
     (2, 'Ing.', 'Jana', '', 'Nováková', '', 'jana.novakova@example.cz',
         '+420 603 111 222', 'female', 0,
         'Masarykova', '12', 'Brno', '60200', 1,
         '', 'Masarykova', '12', 'Brno', '60200', 1,
-        '', '', true, '0', 'vip', 'vip', 5, true);
+        '', '', true, '0', 'vip', 'KmKrYJjWi/oYZOthxq7/WapBYG6c+Yd4VWZmSb2vjk4=', 5, true);
 SELECT setval(pg_get_serial_sequence('dbo.users', 'id'), (SELECT max(id) FROM dbo.users));
 
 -- Orders already sent (state 2), so the best sellers have something to show:

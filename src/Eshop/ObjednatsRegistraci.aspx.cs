@@ -400,11 +400,12 @@ namespace Eshop
             {
                 try 
                 {
+                    string pwd = App_Code.Heslo.Hash(TextBox1.Text, TextBox2.Text);
                     sqlDataAdapter1.SelectCommand.Parameters.Clear();
                     sqlDataAdapter1.SelectCommand.Connection = conn;	
                     sqlDataAdapter1.SelectCommand.CommandText = "SELECT COUNT(id) FROM users WHERE (loginname = @loginname) AND (pwd = @pwd)";
                     sqlDataAdapter1.SelectCommand.Parameters.Add("@loginname", TextBox1.Text);
-                    sqlDataAdapter1.SelectCommand.Parameters.Add("@pwd", TextBox2.Text);
+                    sqlDataAdapter1.SelectCommand.Parameters.Add("@pwd", pwd);
                     int result = (int)sqlDataAdapter1.SelectCommand.ExecuteScalar();		
                     if (result == 1) 
                     {	
@@ -412,7 +413,7 @@ namespace Eshop
                         sqlDataAdapter1.SelectCommand.Connection = conn;	
                         sqlDataAdapter1.SelectCommand.CommandText = "SELECT id, vip, titul, firstname, lastname, email, pohlavi, typ FROM users WHERE (loginname = @loginname) AND (pwd = @pwd)";
                         sqlDataAdapter1.SelectCommand.Parameters.Add("@loginname", TextBox1.Text);
-                        sqlDataAdapter1.SelectCommand.Parameters.Add("@pwd", TextBox2.Text);
+                        sqlDataAdapter1.SelectCommand.Parameters.Add("@pwd", pwd);
                         System.Data.SqlClient.SqlDataReader sqlReader = sqlDataAdapter1.SelectCommand.ExecuteReader();			
                         while (sqlReader.Read()) 
                         {
@@ -420,7 +421,7 @@ namespace Eshop
                             ((App_Code.Uzivatel)Page.Session["Uzivatel"]).type = sqlReader.GetBoolean(1);
                             ((App_Code.Uzivatel)Page.Session["Uzivatel"]).blnIsAuthenticated = true;
                             ((App_Code.Uzivatel)Page.Session["Uzivatel"]).strLoginName = TextBox1.Text;
-                            ((App_Code.Uzivatel)Page.Session["Uzivatel"]).strPwd = TextBox2.Text;
+                            ((App_Code.Uzivatel)Page.Session["Uzivatel"]).strPwd = pwd;
                             ((App_Code.Uzivatel)Page.Session["Uzivatel"]).dtCasprihlaseni = System.DateTime.Now;
                             ((App_Code.Uzivatel)Page.Session["Uzivatel"]).firstName = sqlReader.GetString(3);
                             ((App_Code.Uzivatel)Page.Session["Uzivatel"]).lastName = sqlReader.GetString(4);

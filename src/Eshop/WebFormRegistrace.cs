@@ -409,8 +409,11 @@ namespace Eshop
                                 this.sqlDataAdapter1.SelectCommand.Connection = conn;
                                 this.sqlDataAdapter1.SelectCommand.CommandText = "DELETE FROM users WHERE (loginname = @loginname) AND (pwd = @pwd)";
                                 this.sqlDataAdapter1.SelectCommand.Parameters.Add("@loginname", this.TextBox3.Text);
-                                this.sqlDataAdapter1.SelectCommand.Parameters.Add("@pwd", this.TextBox2.Text);
-                                this.sqlDataAdapter1.SelectCommand.ExecuteNonQuery();
+                                this.sqlDataAdapter1.SelectCommand.Parameters.Add("@pwd", App_Code.Heslo.Hash(this.TextBox3.Text, this.TextBox2.Text));
+                                if (this.sqlDataAdapter1.SelectCommand.ExecuteNonQuery() == 0)
+                                {
+                                    throw new System.Exception("Nepovolený přístup");
+                                }
 
 
                             }
@@ -485,7 +488,7 @@ namespace Eshop
                                 if (this.TextBox20.Text.Length > 0) this.sqlDataAdapter1.SelectCommand.Parameters["@fadic"].Value = this.TextBox20.Text; else this.sqlDataAdapter1.SelectCommand.Parameters["@fadic"].Value = System.DBNull.Value;
                                 this.sqlDataAdapter1.SelectCommand.Parameters["@zasilatnovinky"].Value = this.CheckBox2.Checked;
                                 this.sqlDataAdapter1.SelectCommand.Parameters["@loginname"].Value = this.TextBox3.Text;
-                                this.sqlDataAdapter1.SelectCommand.Parameters["@pwd"].Value = this.TextBox2.Text;
+                                this.sqlDataAdapter1.SelectCommand.Parameters["@pwd"].Value = App_Code.Heslo.Hash(this.TextBox3.Text, this.TextBox2.Text);
                                 this.sqlDataAdapter1.SelectCommand.Parameters["@sleva"].Value = 0;
                                 this.sqlDataAdapter1.SelectCommand.ExecuteNonQuery();
 
@@ -512,11 +515,12 @@ namespace Eshop
             {
                 try
                 {
+                    string pwd = App_Code.Heslo.Hash(this.TextBox3.Text, this.TextBox2.Text);
                     this.sqlDataAdapter1.SelectCommand.Parameters.Clear();
                     this.sqlDataAdapter1.SelectCommand.Connection = conn;
                     this.sqlDataAdapter1.SelectCommand.CommandText = "SELECT COUNT(id) FROM users WHERE (loginname = @loginname) AND (pwd = @pwd)";
                     this.sqlDataAdapter1.SelectCommand.Parameters.Add("@loginname", this.TextBox3.Text);
-                    this.sqlDataAdapter1.SelectCommand.Parameters.Add("@pwd", this.TextBox2.Text);
+                    this.sqlDataAdapter1.SelectCommand.Parameters.Add("@pwd", pwd);
                     int answer = (int)this.sqlDataAdapter1.SelectCommand.ExecuteScalar();
                     if (answer == 1)
                     {
@@ -524,7 +528,7 @@ namespace Eshop
                         this.sqlDataAdapter1.SelectCommand.Connection = conn;
                         this.sqlDataAdapter1.SelectCommand.CommandText = "SELECT id, vip, titul, firstname, lastname, email, pohlavi, typ FROM users WHERE (loginname = @loginname) AND (pwd = @pwd)";
                         this.sqlDataAdapter1.SelectCommand.Parameters.Add("@loginname", this.TextBox3.Text);
-                        this.sqlDataAdapter1.SelectCommand.Parameters.Add("@pwd", this.TextBox2.Text);
+                        this.sqlDataAdapter1.SelectCommand.Parameters.Add("@pwd", pwd);
                         System.Data.SqlClient.SqlDataReader myReader;
                         myReader = this.sqlDataAdapter1.SelectCommand.ExecuteReader();
                         while (myReader.Read())
@@ -534,7 +538,7 @@ namespace Eshop
                             ((App_Code.Uzivatel)this.Page.Session["Uzivatel"]).typ = myReader.GetInt32(7);
                             ((App_Code.Uzivatel)this.Page.Session["Uzivatel"]).blnIsAuthenticated = true;
                             ((App_Code.Uzivatel)this.Page.Session["Uzivatel"]).strLoginName = this.TextBox3.Text;
-                            ((App_Code.Uzivatel)this.Page.Session["Uzivatel"]).strPwd = this.TextBox2.Text;
+                            ((App_Code.Uzivatel)this.Page.Session["Uzivatel"]).strPwd = pwd;
                             ((App_Code.Uzivatel)this.Page.Session["Uzivatel"]).dtCasprihlaseni = System.DateTime.Now;
                             ((App_Code.Uzivatel)this.Page.Session["Uzivatel"]).firstName = myReader.GetString(3);
                             ((App_Code.Uzivatel)this.Page.Session["Uzivatel"]).lastName = myReader.GetString(4);

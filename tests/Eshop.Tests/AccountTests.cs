@@ -43,8 +43,9 @@ namespace Eshop.Tests
             var shop = new Shop();
             string login = Register(shop);
             Assert.Equal((string)Shop.Scalar("SELECT text FROM dbo.texty WHERE id = 65 AND language = 1"), shop.Text("ContentPlaceHolder1_Label2"));
-            Assert.Equal("Bc.|Jan|Novák|Dlouhá|12|Praha|11000|2|Krátká|34|Brno|60200|3|777123456|jan@novak.test|tajne|0",
-                Shop.Scalar("SELECT concat_ws('|', titul, firstname, lastname, ulice, cp, mesto, psc, stat, faulice, facp, famesto, fapsc, fastat, tel, email, pwd, typ) FROM dbo.users WHERE loginname = @login", ("login", login)));
+            Assert.Equal("Bc.|Jan|Novák|Dlouhá|12|Praha|11000|2|Krátká|34|Brno|60200|3|777123456|jan@novak.test|0",
+                Shop.Scalar("SELECT concat_ws('|', titul, firstname, lastname, ulice, cp, mesto, psc, stat, faulice, facp, famesto, fapsc, fastat, tel, email, typ) FROM dbo.users WHERE loginname = @login", ("login", login)));
+            Assert.DoesNotContain("tajne", (string)Shop.Scalar("SELECT pwd FROM dbo.users WHERE loginname = @login", ("login", login)));
         }
 
         [Fact]
