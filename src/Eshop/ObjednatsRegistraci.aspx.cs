@@ -182,12 +182,13 @@ namespace Eshop
 
                     sqlDataAdapter1.UpdateCommand.Parameters.Clear();
                     sqlDataAdapter1.UpdateCommand.Connection = conn;	
-                    sqlDataAdapter1.UpdateCommand.CommandText="UPDATE orders SET state = 2, typdoruceni = @typdoruceni, zpusobplatby = @zpusobplatby, session = @session, titul = @titul, userfirstname = @userfirstname, userlastname = @userlastname, firma = @firma, ulice = @ulice, cp = @cp, mesto = @mesto, psc = @psc, stat = @stat, tel = @tel, email = @email, fafirma = @fafirma, faulice = @faulice, facp = @facp, famesto = @famesto, fapsc = @fapsc, fastat = @fastat, faico = @faico, fadic = @fadic WHERE (state = 1) AND (idUser =@idUser)";
+                    sqlDataAdapter1.UpdateCommand.CommandText="UPDATE orders SET state = 2, typdoruceni = @typdoruceni, zpusobplatby = @zpusobplatby, session = @session, titul = @titul, userfirstname = @userfirstname, userlastname = @userlastname, firma = @firma, ulice = @ulice, cp = @cp, mesto = @mesto, psc = @psc, stat = @stat, tel = @tel, email = @email, fafirma = @fafirma, faulice = @faulice, facp = @facp, famesto = @famesto, fapsc = @fapsc, fastat = @fastat, faico = @faico, fadic = @fadic WHERE (state = 1) AND (id = @idorder)";
                     sqlDataAdapter1.UpdateCommand.Parameters.Add("@typdoruceni", typ);
                     sqlDataAdapter1.UpdateCommand.Parameters.Add("@zpusobplatby",pay);
                     sqlDataAdapter1.UpdateCommand.Parameters.Add("@session",((App_Code.Uzivatel)Page.Session["Uzivatel"]).SessionID);
                     sqlDataAdapter1.UpdateCommand.Parameters.Add("@titul",((App_Code.Uzivatel)Page.Session["Uzivatel"]).title);
                     sqlDataAdapter1.UpdateCommand.Parameters.Add("@idUser",((App_Code.Uzivatel)Page.Session["Uzivatel"]).id);
+                    sqlDataAdapter1.UpdateCommand.Parameters.Add("@idorder", idorder);
                     sqlDataAdapter1.UpdateCommand.Parameters.Add("@userfirstname",((App_Code.Uzivatel)Page.Session["Uzivatel"]).firstName);
                     sqlDataAdapter1.UpdateCommand.Parameters.Add("@userlastname",((App_Code.Uzivatel)Page.Session["Uzivatel"]).lastName);
                     sqlDataAdapter1.UpdateCommand.Parameters.Add("@firma",dataSet1.Tables["users"].Rows[0]["firma"]);
@@ -223,7 +224,7 @@ namespace Eshop
                     String mailpredmet = sqlDataAdapter1.SelectCommand.ExecuteScalar().ToString();
                     MailMessage odesilation = new MailMessage(((App_Code.Uzivatel)Page.Session["Uzivatel"]).application.emailfrom,((App_Code.Uzivatel)Page.Session["Uzivatel"]).application.emailfrom);
                     odesilation.Subject="Objednavka c.:"+idorder+"od zakaznika ID: "+((App_Code.Uzivatel)Page.Session["Uzivatel"]).id+" , jmeno : "+((App_Code.Uzivatel)Page.Session["Uzivatel"]).firstName+" "+((App_Code.Uzivatel)Page.Session["Uzivatel"]).lastName;
-                    odesilation.Body=TextBox2.Text;
+                    odesilation.Body=mailobsahovaodpoved;
 
                     try
                     {
@@ -239,6 +240,7 @@ namespace Eshop
                 catch (Exception ex)
                 {
                     Eshop.App_Code.Error.Log(ex);
+                    Response.Redirect("WebFormError.aspx");
                 }
             }
             Response.Redirect("Msg.aspx?idmsg=64");
@@ -419,6 +421,7 @@ namespace Eshop
                         {
                             ((App_Code.Uzivatel)Page.Session["Uzivatel"]).id = sqlReader.GetInt32(0);
                             ((App_Code.Uzivatel)Page.Session["Uzivatel"]).type = sqlReader.GetBoolean(1);
+                            ((App_Code.Uzivatel)Page.Session["Uzivatel"]).typ = sqlReader.GetInt32(7);
                             ((App_Code.Uzivatel)Page.Session["Uzivatel"]).blnIsAuthenticated = true;
                             ((App_Code.Uzivatel)Page.Session["Uzivatel"]).strLoginName = TextBox1.Text;
                             ((App_Code.Uzivatel)Page.Session["Uzivatel"]).strPwd = pwd;

@@ -349,7 +349,8 @@ namespace Eshop
 
         /// <summary>
         /// Finalizes the basket of the current session as an order, e-mails the shop and clears the
-        /// basket. The redirect to the confirmation message happens even when a step inside fails.
+        /// basket. The confirmation message follows only when every step succeeded; a failure ends on
+        /// the error page.
         /// </summary>
         protected void Button1_Click(object sender, EventArgs e)
         {
@@ -392,7 +393,8 @@ namespace Eshop
                         sqlDataAdapter1.UpdateCommand.Parameters["@session"].Value = ((App_Code.Uzivatel)Page.Session["Uzivatel"]).SessionID;
                         // Expects exactly one open order (state 1) for this session. With no row,
                         // ExecuteScalar yields null and ToString throws. The outer catch then logs
-                        // the error, and no mail is sent and the basket is not cleared.
+                        // the error and shows the error page; no mail is sent and the basket is not
+                        // cleared.
                         ordernum = int.Parse(sqlDataAdapter1.UpdateCommand.ExecuteScalar().ToString());
                         sqlDataAdapter1.UpdateCommand.Parameters.Clear();
 
@@ -416,9 +418,8 @@ namespace Eshop
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@cp", TextBox8.Text);
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@mesto", TextBox9.Text);
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@psc", TextBox5.Text);
-                        // The delivery and billing country are sent as list positions
-                        // (SelectedIndex), not as the list's value.
-                        sqlDataAdapter1.UpdateCommand.Parameters.Add("@stat", DropDownList1.SelectedIndex);
+                        // The delivery and billing country are sent as the chosen country's id.
+                        sqlDataAdapter1.UpdateCommand.Parameters.Add("@stat", Convert.ToInt32(DropDownList1.SelectedValue));
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@tel", TextBox6.Text);
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@email", TextBox10.Text);
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@fafirma", TextBox11.Text);
@@ -426,7 +427,7 @@ namespace Eshop
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@facp", TextBox15.Text);
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@famesto", TextBox16.Text);
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@fapsc", TextBox13.Text);
-                        sqlDataAdapter1.UpdateCommand.Parameters.Add("@fastat", DropDownList2.SelectedIndex);
+                        sqlDataAdapter1.UpdateCommand.Parameters.Add("@fastat", Convert.ToInt32(DropDownList2.SelectedValue));
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@faico", TextBox14.Text);
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@fadic", TextBox17.Text);                        
                         sqlDataAdapter1.UpdateCommand.ExecuteNonQuery();
@@ -458,7 +459,7 @@ namespace Eshop
                                 // zakaznika ID: 0 , jmeno : Jan Novak". No space is inserted
                                 // before "od".
                                 msg.Subject = "Objednavka c.:" + ordernum + "od zakaznika ID: " + ((App_Code.Uzivatel)Page.Session["Uzivatel"]).id + " , jmeno : " + TextBox2.Text + " " + TextBox7.Text;
-                                msg.Body = TextBox2.Text;     
+                                msg.Body = mailtext;
                           
                                 // Only HttpException is caught here. An SmtpException or other
                                 // failure from Send goes to the outer catch, which skips the
@@ -485,13 +486,15 @@ namespace Eshop
                                
                     catch (Exception ex)
                     {
+                        // The visitor sees the error page with the logged message, not the
+                        // confirmation.
                         App_Code.Error.Log(ex);
+                        Response.Redirect("WebFormError.aspx");
                     }
 
                 }
-                // The redirect is outside the try, so it always runs after a valid submit,
-                // whatever happened above. Response.Redirect ends the request by throwing, which
-                // is why it is not placed inside the catch-all.
+                // The redirect is outside the try: Response.Redirect ends the request by
+                // throwing, which the catch-all would otherwise take for a failure.
                 Response.Redirect("Msg.aspx?idmsg=64");
             }
         }

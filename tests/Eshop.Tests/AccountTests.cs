@@ -125,6 +125,10 @@ namespace Eshop.Tests
             var admin = SignIn("admin", "admin");
             Assert.Equal("Administrace", admin.Text("Header1_Hyperlink9"));
             Assert.Equal("Administrace", admin.Text("Footer1_Hyperlink8"));
+            var atCheckout = new Shop();
+            atCheckout.Get("ObjednatsRegistraci.aspx");
+            atCheckout.Post("Button1", new Dictionary<string, string> { ["TextBox1"] = "admin", ["TextBox2"] = "admin" });
+            Assert.Equal("Administrace", atCheckout.Text("Header1_Hyperlink9"));
             var customer = SignIn("vip", "vip");
             Assert.DoesNotContain("Header1_Hyperlink9", customer.Html);
             Assert.DoesNotContain("Footer1_Hyperlink8", customer.Html);
