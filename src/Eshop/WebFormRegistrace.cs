@@ -396,6 +396,7 @@ namespace Eshop
         {
             if (this.Page.IsValid)
             {
+                string target = "Msg.aspx?idmsg=65";
                 try
                 {
                     if (this.CheckBox1.Checked)
@@ -420,6 +421,7 @@ namespace Eshop
                             catch (System.Exception ex)
                             {
                                 App_Code.Error.Log(ex);
+                                target = "WebFormError.aspx";
                             }
                         }
 
@@ -435,6 +437,13 @@ namespace Eshop
                                 this.sqlDataAdapter1.SelectCommand.Connection = conn;
 
                                 this.sqlDataAdapter1.SelectCommand.CommandText = "INSERT INTO users (titul, firstname, middlename, lastname, firma, email, tel, pohlavi, typ, ulice, cp, mesto, psc, stat, fafirma, faulice, facp, famesto, fapsc, fastat, faico,fadic, zasilatnovinky,Edoba, loginname, pwd, sleva) VALUES (@titul, @firstname, @middlename, @lastname, @firma, @email, @tel, @pohlavi, @typ, @ulice, @cp, @mesto, @psc, @stat, @fafirma, @faulice, @facp, @famesto, @fapsc, @fastat, @faico, @fadic, @zasilatnovinky, @Edoba, @loginname, @pwd, @sleva)";
+                                if (((App_Code.Uzivatel)this.Page.Session["Uzivatel"]).id != 0)
+                                {
+                                    // A signed-in customer saves the profile: their own row takes the fields the
+                                    // profile shows filled in (gender and countries are not among them).
+                                    this.sqlDataAdapter1.SelectCommand.CommandText = "UPDATE users SET titul = @titul, firstname = @firstname, lastname = @lastname, firma = @firma, email = @email, tel = @tel, ulice = @ulice, cp = @cp, mesto = @mesto, psc = @psc, fafirma = @fafirma, faulice = @faulice, facp = @facp, famesto = @famesto, fapsc = @fapsc, faico = @faico, fadic = @fadic, zasilatnovinky = @zasilatnovinky, loginname = @loginname, pwd = @pwd WHERE (id = @id)";
+                                    this.sqlDataAdapter1.SelectCommand.Parameters.Add("@id", ((App_Code.Uzivatel)this.Page.Session["Uzivatel"]).id);
+                                }
 
 
                                 if (this.TextBox4.Text.Length > 0) this.sqlDataAdapter1.SelectCommand.Parameters.Add("@titul", this.TextBox4.Text); else this.sqlDataAdapter1.SelectCommand.Parameters.Add("@titul", System.DBNull.Value);
@@ -496,6 +505,7 @@ namespace Eshop
                             catch (System.Exception ex)
                             {
                                 App_Code.Error.Log(ex);
+                                target = "WebFormError.aspx";
                             }
                         }
                     }
@@ -504,9 +514,10 @@ namespace Eshop
                 catch (System.Exception ex)
                 {
                     App_Code.Error.Log(ex);
+                    target = "WebFormError.aspx";
                 }
 
-                Server.Transfer("Msg.aspx?idmsg=65");
+                Server.Transfer(target);
             }
         }
         protected void Button3_Click(object sender, System.EventArgs e)

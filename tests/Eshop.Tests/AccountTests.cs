@@ -49,7 +49,7 @@ namespace Eshop.Tests
         }
 
         [Fact]
-        public void ARequiredFieldLeftEmptyIsRefusedAndNothingStored()
+        public void ARequiredFieldLeftEmptyOrAValueTheDatabaseRefusesStoresNothing()
         {
             var shop = new Shop();
             shop.Get("WebFormRegistrace.aspx");
@@ -59,6 +59,12 @@ namespace Eshop.Tests
             shop.Post("Button1", form);
             Assert.Equal(0, Users(login));
             Assert.Matches("id=\"ctl00_ContentPlaceHolder1_RequiredFieldValidator4\" style=\"color:Red;\">\\*<", shop.Html);
+            // A postcode too long for its column ends on the error page.
+            form["TextBox5"] = "Jan";
+            form["TextBox8"] = "110 00 Praha 1, Česká republika";
+            shop.Post("Button1", form);
+            Assert.Equal(0, Users(login));
+            Assert.Equal("Chyba / Error", shop.Text("Label2"));
         }
 
         [Fact]
@@ -85,7 +91,7 @@ namespace Eshop.Tests
         }
 
         [Fact]
-        public void TheRegistrationPageShowsTheSignedInCustomersProfile()
+        public void TheRegistrationPageShowsAndSavesTheSignedInCustomersProfile()
         {
             var shop = new Shop();
             string login = Register(shop);
@@ -96,6 +102,10 @@ namespace Eshop.Tests
                 if (field.Key.StartsWith("TextBox") && field.Key != "TextBox1" && field.Key != "TextBox2")
                     Assert.Equal(field.Value, shop.Value(field.Key));
             }
+            // Saving the profile changes the customer's own row and adds nobody.
+            shop.Post("Button1", new Dictionary<string, string> { ["TextBox2"] = "tajne", ["TextBox1"] = "tajne", ["TextBox12"] = "Ostrava" });
+            Assert.Equal(1, Users(login));
+            Assert.Equal("Ostrava", Shop.Scalar("SELECT mesto FROM dbo.users WHERE loginname = @login", ("login", login)));
         }
 
         [Fact]
