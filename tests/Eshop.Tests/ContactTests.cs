@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Eshop.Tests
 {
-    /// <summary>The contact page and its form (Kontakty.aspx), messages (Msg.aspx) and the error page.</summary>
+    /// <summary>The contact page and its form (Kontakty.aspx) and messages (Msg.aspx).</summary>
     public class ContactTests
     {
         static string Contact(int language) => (string)Shop.Scalar("SELECT body FROM dbo.kontakt WHERE language = @language", ("language", language));
@@ -68,14 +68,15 @@ namespace Eshop.Tests
         }
 
         [Fact]
-        public void AnUnhandledErrorEndsOnTheErrorPageWithItsMessageAndSendsNothing()
+        public void AnAddressThatIsNoAddressIsMarkedTheFormKeptAndNothingSent()
         {
             var shop = new Shop();
             shop.Get("Kontakty.aspx");
             var before = Shop.Mailbox();
             shop.Post("Napistenam1$Button1", Message("to neni adresa"));
-            Assert.Contains("WebFormError.aspx", shop.Url.ToString());
-            Assert.Equal("The specified string is not in the form required for an e-mail address.", shop.Text("Label1"));
+            Assert.EndsWith("Kontakty.aspx", shop.Url.ToString());
+            Assert.Matches("id=\"ctl00_ContentPlaceHolder1_Napistenam1_RequiredFieldValidator1\" style=\"color:Red;\">\\*<", shop.Html);
+            Assert.Equal("Dotaz na kavu", shop.Value("Napistenam1_TextBox1"));
             Assert.Empty(Shop.NewMails(before));
         }
     }

@@ -95,22 +95,27 @@ namespace Eshop.components {
 		{
 			// The visitor's typed address becomes the sender, and the shop's configured emailfrom
 			// becomes the recipient, so a reply goes to the visitor. A malformed address makes the
-			// MailMessage constructor throw before the try block.
-			System.Net.Mail.MailMessage Msg = new System.Net.Mail.MailMessage(TextBox3.Text, ((App_Code.Uzivatel)Page.Session["Uzivatel"]).application.emailfrom); 
-			Msg.Subject = TextBox1.Text; 
-			Msg.Body = TextBox2.Text; 
+			// MailMessage constructor throw; the catch below marks the address box.
 			try{
+				System.Net.Mail.MailMessage Msg = new System.Net.Mail.MailMessage(TextBox3.Text, ((App_Code.Uzivatel)Page.Session["Uzivatel"]).application.emailfrom); 
+				Msg.Subject = TextBox1.Text; 
+				Msg.Body = TextBox2.Text; 
 				System.Net.Mail.SmtpClient mailClient = new System.Net.Mail.SmtpClient(((App_Code.Uzivatel)Page.Session["Uzivatel"]).application.emailserver);
 				// The application's SMTPCredentials must be castable to ICredentialsByHost, or
 				// this line throws.
 				mailClient.Credentials = (System.Net.ICredentialsByHost)((App_Code.Uzivatel)Page.Session["Uzivatel"]).application.SMTPCredentials;   
 				mailClient.Send(Msg);
 				// The transfer to the thank-you message happens only after Send returns. Only
-				// HttpException is caught here; other mail errors propagate.
+				// HttpException and a malformed address are caught here; other mail errors
+				// propagate.
 				Server.Transfer("Msg.aspx?msg=Dotaz byla odeslán, děkujeme za Váš zájem.");
 			}
 			catch (System.Web.HttpException ex){
 				Eshop.App_Code.Error.Log(ex);
+			}
+			catch (System.FormatException ex){
+				Eshop.App_Code.Error.Log(ex);
+				RequiredFieldValidator1.IsValid = false;
 			}
 		}
 	}
