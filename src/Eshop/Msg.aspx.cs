@@ -43,7 +43,7 @@ namespace Eshop
             }
             else
             {
-                Label2.Text = Server.HtmlEncode(Request.QueryString["msg"].ToString());
+                Label2.Text = Server.HtmlEncode(Convert.ToString(Request.QueryString["msg"]));
             }            
         }
 

@@ -32,7 +32,7 @@ namespace Eshop
             }
             else
             {
-                this.Label1.Text = Server.HtmlEncode(Request.QueryString.Get("errmsg").ToString());
+                this.Label1.Text = Server.HtmlEncode(System.Convert.ToString(Request.QueryString.Get("errmsg")));
             }
         }
 

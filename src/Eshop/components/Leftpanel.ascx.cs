@@ -284,7 +284,7 @@ namespace Eshop.components
 
                 if (this.Page.Request.Path.Substring(this.Page.Request.Path.Length - 10) != "Sekce.aspx")
                 {
-                    Server.Transfer("Sekce.aspx?operation=5&searchstr=" + this.TBSearch.Text + "&sekce=" + ((Eshop.App_Code.Uzivatel)this.Page.Session["Uzivatel"]).idSection.ToString());
+                    Server.Transfer("Sekce.aspx?operation=5&searchstr=" + Server.UrlEncode(this.TBSearch.Text) + "&sekce=" + ((Eshop.App_Code.Uzivatel)this.Page.Session["Uzivatel"]).idSection.ToString());
                 }
                 else
                 {
