@@ -65,8 +65,8 @@ namespace Eshop.components
         public void Page_Load(object sender, System.EventArgs e)
         {
             this.CheckBox1.Visible = false;
-            string s0 = this.Page.GetType().BaseType.Name.ToString();
-            switch (s0)
+            string pageClass = this.Page.GetType().BaseType.Name;
+            switch (pageClass)
             {
                 case "Default":
                     break;
@@ -288,18 +288,18 @@ namespace Eshop.components
                 }
                 else
                 {
-                    bool aaa = this.CheckBox1.Checked;
+                    bool usesection = this.CheckBox1.Checked;
                     ((WebFormSekce)this.Page).sqlcmd = "SELECT distinct popis,cena,name,dph,jednotka,name as nazev,REPLACE(lower(image),'imagesdata\\','imagesData\\small\\') as image,id,idsekce FROM dbo.view_get_articles WHERE (language = @language)";
 
-                    string promenna = TBSearch.Text.Replace("'", "''");
+                    string searchstr = TBSearch.Text.Replace("'", "''");
 
-                    if (aaa)
+                    if (usesection)
                     { //checkbox zaskrtly
                         ((WebFormSekce)this.Page).sqlcmd += " and (idsekce = " + ((Eshop.App_Code.Uzivatel)this.Page.Session["Uzivatel"]).idSection.ToString() + ")";
                     }
-                    if (promenna.Length > 0)
+                    if (searchstr.Length > 0)
                     { //pokud je co hledat
-                        ((WebFormSekce)this.Page).sqlcmd = ((WebFormSekce)this.Page).sqlcmd + " and ((name like'" + "%" + promenna + "%'" + " or popis like '" + "%" + promenna + "%'" + "))";
+                        ((WebFormSekce)this.Page).sqlcmd = ((WebFormSekce)this.Page).sqlcmd + " and ((name like'" + "%" + searchstr + "%'" + " or popis like '" + "%" + searchstr + "%'" + "))";
                     }
                 }
                 ((WebFormSekce)this.Page).PageLoad();
@@ -314,7 +314,6 @@ namespace Eshop.components
                 {
                     ((Eshop.App_Code.Uzivatel)this.Page.Session["Uzivatel"]).idSection = int.Parse(this.DropDownList1.SelectedValue);
                     ((Eshop.App_Code.Uzivatel)this.Page.Session["Uzivatel"]).filternasekci = 0;
-                    string s0 = this.Page.Request.Url.LocalPath.ToString().Substring(this.Page.Request.Url.LocalPath.ToString().Length - 10, 10).ToLower();
 
                     Server.Transfer("sekce.aspx?operation=666" + "&sekce=" + ((Eshop.App_Code.Uzivatel)this.Page.Session["Uzivatel"]).idSection.ToString());
                 }
@@ -322,7 +321,6 @@ namespace Eshop.components
                 {
                     ((Eshop.App_Code.Uzivatel)this.Page.Session["Uzivatel"]).idSection = int.Parse(this.DropDownList1.SelectedValue);
                     ((Eshop.App_Code.Uzivatel)this.Page.Session["Uzivatel"]).filternasekci = this.DropDownList1.SelectedIndex;
-                    string s0 = this.Page.Request.Url.LocalPath.ToString().Substring(this.Page.Request.Url.LocalPath.ToString().Length - 10, 10).ToLower();
 
                     Server.Transfer("sekce.aspx?operation=6" + "&sekce=" + ((Eshop.App_Code.Uzivatel)this.Page.Session["Uzivatel"]).idSection.ToString());
                 }
@@ -333,17 +331,17 @@ namespace Eshop.components
         {
             if (PageIsValid())
             {
-                string s0 = this.Page.Request.Url.LocalPath.ToString().Substring(this.Page.Request.Url.LocalPath.ToString().Length - 10, 10).ToLower();
+                string pageName = this.Page.Request.Url.LocalPath.Substring(this.Page.Request.Url.LocalPath.Length - 10, 10).ToLower();
                 if (this.TextBoxCenaod.Text.Length>0)
                 {
                     ((Eshop.App_Code.Uzivatel)this.Page.Session["Uzivatel"]).cenaod = System.Convert.ToDecimal(this.TextBoxCenaod.Text);
 
-                    if (s0 != "sekce.aspx")
+                    if (pageName != "sekce.aspx")
                         Server.Transfer("sekce.aspx?operation=6" + "&sekce=" + ((Eshop.App_Code.Uzivatel)this.Page.Session["Uzivatel"]).idSection.ToString());
                 }
                 else
                 {
-                    if (s0 != "sekce.aspx")
+                    if (pageName != "sekce.aspx")
                         Server.Transfer("sekce.aspx?operation=668" + "&sekce=" + ((Eshop.App_Code.Uzivatel)this.Page.Session["Uzivatel"]).idSection.ToString());
                 }
             }
@@ -353,17 +351,17 @@ namespace Eshop.components
         {
             if (PageIsValid())
             {
-                string s0 = this.Page.Request.Url.LocalPath.ToString().Substring(this.Page.Request.Url.LocalPath.ToString().Length - 10, 10).ToLower();
+                string pageName = this.Page.Request.Url.LocalPath.Substring(this.Page.Request.Url.LocalPath.Length - 10, 10).ToLower();
                 if (this.TextBoxCenado.Text.Length > 0)
                 {
                     ((Eshop.App_Code.Uzivatel)this.Page.Session["Uzivatel"]).cenado = System.Convert.ToDecimal(this.TextBoxCenado.Text);
 
-                    if (s0 != "sekce.aspx")
+                    if (pageName != "sekce.aspx")
                         Server.Transfer("sekce.aspx?operation=6" + "&sekce=" + ((Eshop.App_Code.Uzivatel)this.Page.Session["Uzivatel"]).idSection.ToString());
                 }
                 else
                 {
-                    if (s0 != "sekce.aspx")
+                    if (pageName != "sekce.aspx")
                         Server.Transfer("sekce.aspx?operation=669" + "&sekce=" + ((Eshop.App_Code.Uzivatel)this.Page.Session["Uzivatel"]).idSection.ToString());
                 }
             }
