@@ -172,7 +172,7 @@ namespace Eshop
                     sqlDataAdapter1.UpdateCommand.Connection = conn;	
                     sqlDataAdapter1.UpdateCommand.CommandText="SELECT [id] FROM [dbo].[orders]where state=1 and session=@session";
                     sqlDataAdapter1.UpdateCommand.Parameters.Add("@session", ((App_Code.Uzivatel)Page.Session["Uzivatel"]).SessionID);
-                    idorder=int.Parse(sqlDataAdapter1.UpdateCommand.ExecuteScalar().ToString());//returns obejednavka id
+                    idorder=int.Parse(sqlDataAdapter1.UpdateCommand.ExecuteScalar().ToString());//returns the order id
 
                     sqlDataAdapter1.SelectCommand.Parameters.Clear();
                     sqlDataAdapter1.SelectCommand.Connection = conn;					
@@ -222,15 +222,15 @@ namespace Eshop
                     sqlDataAdapter1.SelectCommand.Parameters.Add("@id", 3001);
                     sqlDataAdapter1.SelectCommand.Parameters.Add("@language", ((App_Code.Uzivatel)Page.Session["Uzivatel"]).language);
                     String mailpredmet = sqlDataAdapter1.SelectCommand.ExecuteScalar().ToString();
-                    MailMessage odesilation = new MailMessage(((App_Code.Uzivatel)Page.Session["Uzivatel"]).application.emailfrom,((App_Code.Uzivatel)Page.Session["Uzivatel"]).application.emailfrom);
-                    odesilation.Subject="Objednavka c.:"+idorder+"od zakaznika ID: "+((App_Code.Uzivatel)Page.Session["Uzivatel"]).id+" , jmeno : "+((App_Code.Uzivatel)Page.Session["Uzivatel"]).firstName+" "+((App_Code.Uzivatel)Page.Session["Uzivatel"]).lastName;
-                    odesilation.Body=mailobsahovaodpoved;
+                    MailMessage msg = new MailMessage(((App_Code.Uzivatel)Page.Session["Uzivatel"]).application.emailfrom,((App_Code.Uzivatel)Page.Session["Uzivatel"]).application.emailfrom);
+                    msg.Subject="Objednavka c.:"+idorder+"od zakaznika ID: "+((App_Code.Uzivatel)Page.Session["Uzivatel"]).id+" , jmeno : "+((App_Code.Uzivatel)Page.Session["Uzivatel"]).firstName+" "+((App_Code.Uzivatel)Page.Session["Uzivatel"]).lastName;
+                    msg.Body=mailobsahovaodpoved;
 
                     try
                     {
                         System.Net.Mail.SmtpClient smtpClient = new System.Net.Mail.SmtpClient(((App_Code.Uzivatel)Page.Session["Uzivatel"]).application.emailserver);
                         smtpClient.Credentials = ((App_Code.Uzivatel)Page.Session["Uzivatel"]).application.SMTPCredentials;
-                        smtpClient.Send(odesilation);
+                        smtpClient.Send(msg);
                     }
                     catch (HttpException ex2)
                     {

@@ -361,14 +361,14 @@ namespace Eshop
             {
                 // Delivery type is 1 when the first option is chosen and 0 otherwise, including
                 // when neither option is checked.
-                int state = 1;
+                int typ = 1;
                 if (RadioButton1.Checked == true) 
                 {
-                    state = 1;
+                    typ = 1;
                 }
                else
                {
-                    state = 0;
+                    typ = 0;
                }
                 // Payment defaults to 1 when neither option is checked. If both were checked,
                 // RadioButton5 wins because it is tested last, giving 3.
@@ -403,7 +403,7 @@ namespace Eshop
                         // to this basket's order.
                         sqlDataAdapter1.UpdateCommand.CommandText = "UPDATE orders SET state = 2, typdoruceni = @typdoruceni, zpusobplatby = @zpusobplatby, session = @session, titul = @titul, userfirstname = @userfirstname, userlastname = @userlastname, firma = @firma, ulice = @ulice, cp = @cp, mesto = @mesto, psc = @psc, stat = @stat, tel = @tel, email = @email, fafirma = @fafirma, faulice = @faulice, facp = @facp, famesto = @famesto, fapsc = @fapsc, fastat = @fastat, faico = @faico, fadic = @fadic WHERE (state = 1) AND (session = @session)";
 
-                        sqlDataAdapter1.UpdateCommand.Parameters.Add("@typdoruceni", state);
+                        sqlDataAdapter1.UpdateCommand.Parameters.Add("@typdoruceni", typ);
                         sqlDataAdapter1.UpdateCommand.Parameters.Add("@zpusobplatby", payment);
                         // The session value appears both in SET and in WHERE, so it stays
                         // unchanged.
@@ -466,9 +466,9 @@ namespace Eshop
                                 // basket reset below.
                                 try
                                 {
-                                    SmtpClient sMail_Smtp = new SmtpClient(((App_Code.Uzivatel)Page.Session["Uzivatel"]).application.emailserver);
-                                    sMail_Smtp.Credentials = ((App_Code.Uzivatel)Page.Session["Uzivatel"]).application.SMTPCredentials;
-                                    sMail_Smtp.Send(msg);
+                                    SmtpClient smtpClient = new SmtpClient(((App_Code.Uzivatel)Page.Session["Uzivatel"]).application.emailserver);
+                                    smtpClient.Credentials = ((App_Code.Uzivatel)Page.Session["Uzivatel"]).application.SMTPCredentials;
+                                    smtpClient.Send(msg);
     
                                 }
                                 catch (HttpException eex)

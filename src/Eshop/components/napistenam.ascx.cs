@@ -101,9 +101,7 @@ namespace Eshop.components {
 				Msg.Subject = TextBox1.Text; 
 				Msg.Body = TextBox2.Text; 
 				System.Net.Mail.SmtpClient mailClient = new System.Net.Mail.SmtpClient(((App_Code.Uzivatel)Page.Session["Uzivatel"]).application.emailserver);
-				// The application's SMTPCredentials must be castable to ICredentialsByHost, or
-				// this line throws.
-				mailClient.Credentials = (System.Net.ICredentialsByHost)((App_Code.Uzivatel)Page.Session["Uzivatel"]).application.SMTPCredentials;   
+				mailClient.Credentials = ((App_Code.Uzivatel)Page.Session["Uzivatel"]).application.SMTPCredentials;   
 				mailClient.Send(Msg);
 				// The transfer to the thank-you message happens only after Send returns. Only
 				// HttpException and a malformed address are caught here; other mail errors
