@@ -572,7 +572,7 @@ namespace Eshop
                             sqlDataAdapter1.InsertCommand.CommandType = System.Data.CommandType.StoredProcedure;
                             sqlDataAdapter1.InsertCommand.Parameters.Clear();
                             sqlDataAdapter1.InsertCommand.Parameters.Add("@idUser", System.Data.SqlDbType.Int);
-                            sqlDataAdapter1.InsertCommand.Parameters["@idUser"].Value = ((Eshop.App_Code.Uzivatel)Page.Session["Uzivatel"]).id; ;
+                            sqlDataAdapter1.InsertCommand.Parameters["@idUser"].Value = ((Eshop.App_Code.Uzivatel)Page.Session["Uzivatel"]).id;
                             sqlDataAdapter1.InsertCommand.Parameters.Add("@idlanguage", System.Data.SqlDbType.Int);
                             sqlDataAdapter1.InsertCommand.Parameters["@idlanguage"].Value = ((Eshop.App_Code.Uzivatel)Page.Session["Uzivatel"]).language;
                             sqlDataAdapter1.InsertCommand.Parameters.Add("@session", System.Data.SqlDbType.NVarChar, 50);
