@@ -177,7 +177,6 @@ namespace Eshop
                     this.sqlDataAdapter1.SelectCommand.Parameters["@id"].Value = 99;
                     this.sqlDataAdapter1.SelectCommand.Parameters["@language"].Value = ((App_Code.Uzivatel)this.Page.Session["Uzivatel"]).language;
                     this.Label5.Text = this.sqlDataAdapter1.SelectCommand.ExecuteScalar().ToString();
-                    this.sqlDataAdapter1.SelectCommand.Parameters["@id"].Value = 100;
                     this.sqlDataAdapter1.SelectCommand.Parameters["@id"].Value = 102;
                     this.sqlDataAdapter1.SelectCommand.Parameters["@language"].Value = ((App_Code.Uzivatel)this.Page.Session["Uzivatel"]).language;
                     this.Label8.Text = this.sqlDataAdapter1.SelectCommand.ExecuteScalar().ToString();
